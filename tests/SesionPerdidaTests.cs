@@ -33,4 +33,25 @@ public class SesionPerdidaTests
             Assert.NotEmpty(txtError);
         }
     }
+
+    // Under Mono the lost connection comes back as a TimeoutException: the server may already have
+    // run the call, so updates and SQL are not sent again.
+    [Fact]
+    public void AS_ApplyUpdates_Y_EjecutarSQL_NoReenvianTrasTimeout()
+    {
+        using (var servidor = new Servidor())
+        {
+            var cliente = servidor.Conectar();
+            var otro = servidor.Conectar();
+            servidor.Reiniciar();
+            int errorCount;
+            object ownerData = "";
+            object dataOut;
+            string stError;
+            var exc = Assert.Throws<COMException>(() => cliente.AS_ApplyUpdates("dsp", "delta", 0, out errorCount, ref ownerData));
+            Assert.StartsWith("System.TimeoutExceptionEl tiempo de inactividad", exc.Message);
+            exc = Assert.Throws<COMException>(() => otro.EjecutarSQL(new object[] { "UPDATE T" }, out dataOut, out stError));
+            Assert.StartsWith("System.TimeoutException  El tiempo de inactividad", exc.Message);
+        }
+    }
 }

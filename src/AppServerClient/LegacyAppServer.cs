@@ -51,13 +51,7 @@ namespace AppServerClient
             }
             catch (TimeoutException Timeout)
             {
-                InicializaServer();
-                Object oDataSetOut = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (oDataSetOut == null)
-                    return DBNull.Value;
-
-
-                return oDataSetOut;
+                throw new COMException(Timeout.GetType().FullName + Message);
             }
             catch (Exception exc)
             {
@@ -484,12 +478,7 @@ namespace AppServerClient
             }
             catch (TimeoutException Timeout)
             {
-                InicializaServer();
-                object[] pDataIN2 = (object[])pDataIN;
-                object[] pDataOUT2;
-                int exito = com.EjecutarSQL(pDataIN2, out pDataOUT2, out pStError);
-                pDataOUT = pDataOUT2;
-                return exito;
+                throw new COMException(Timeout.GetType().FullName + "  " + Message);
             }
             catch (Exception exc)
             {
