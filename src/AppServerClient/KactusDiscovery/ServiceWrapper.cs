@@ -40,7 +40,10 @@ namespace KactusDiscovery
         public static void Aplicar(ContractDescription pContrato)
         {
             foreach (var operacion in pContrato.Operations)
+            {
+                operacion.Behaviors.Remove<DataContractSerializerOperationBehavior>();
                 operacion.Behaviors.Add(new KnownTypesBehavior(operacion));
+            }
         }
     }
 }
