@@ -17,40 +17,29 @@ public class SesionPerdidaTests
         }
     }
 
+    // Under Mono the lost connection comes back as a TimeoutException: the server may already have
+    // run the call, so updates and SQL are not sent again.
     [Fact]
-    public void Generic_Y_ProgramLogin_NoReconectan()
+    public void Generic_AS_ApplyUpdates_EjecutarSQL_Y_ProgramLogin_NoReintentan()
     {
         using (var servidor = new Servidor())
         {
             var cliente = servidor.Conectar();
             var otro = servidor.Conectar();
+            var actualiza = servidor.Conectar();
+            var sql = servidor.Conectar();
             servidor.Reiniciar();
             object dataOut;
             string txtError;
+            int errorCount;
+            object ownerData = "";
             var exc = Assert.Throws<COMException>(() => cliente.Generic(new object[] { "a" }, out dataOut));
             Assert.Contains("El tiempo de inactividad ha sido superado", exc.Message);
             Assert.Equal(0, otro.ProgramLogin(new object[] { "ana", "secreta" }, out dataOut, out txtError));
             Assert.NotEmpty(txtError);
-        }
-    }
-
-    // Under Mono the lost connection comes back as a TimeoutException: the server may already have
-    // run the call, so updates and SQL are not sent again.
-    [Fact]
-    public void AS_ApplyUpdates_Y_EjecutarSQL_NoReenvianTrasTimeout()
-    {
-        using (var servidor = new Servidor())
-        {
-            var cliente = servidor.Conectar();
-            var otro = servidor.Conectar();
-            servidor.Reiniciar();
-            int errorCount;
-            object ownerData = "";
-            object dataOut;
-            string stError;
-            var exc = Assert.Throws<COMException>(() => cliente.AS_ApplyUpdates("dsp", "delta", 0, out errorCount, ref ownerData));
+            exc = Assert.Throws<COMException>(() => actualiza.AS_ApplyUpdates("dsp", "delta", 0, out errorCount, ref ownerData));
             Assert.StartsWith("System.TimeoutExceptionEl tiempo de inactividad", exc.Message);
-            exc = Assert.Throws<COMException>(() => otro.EjecutarSQL(new object[] { "UPDATE T" }, out dataOut, out stError));
+            exc = Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "UPDATE T" }, out dataOut, out txtError));
             Assert.StartsWith("System.TimeoutException  El tiempo de inactividad", exc.Message);
         }
     }
