@@ -7,7 +7,7 @@ namespace AppServerClient
     [ComVisible(true)]
     public interface ILegacyAppServer
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
 
         int ProgramLogin(Object p_data_in,out Object p_data_out,out string p_txtError);
 

@@ -17,8 +17,8 @@ namespace AppServerClient
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
 
 
 
@@ -246,11 +246,11 @@ namespace AppServerClient
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new ServiceWrapper<ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            g_servidor = pStServidor;
+            g_puerto = pStPuerto;
+            com = new ServiceWrapper<ServiceReference.IAppServerService>(pStServidor, pStPuerto).Channel;
         }
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
@@ -488,7 +488,7 @@ namespace AppServerClient
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             int exito = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
 
             if (exito == 1)
