@@ -258,9 +258,8 @@ namespace AppServerClient
             try
             {
                 g_data_in = p_data_in;
-                object[] data_in = (object[])p_data_in;
                 object[] data_out;
-                int exito = com.ProgramLogin(data_in, out data_out, out p_txtError);
+                int exito = com.ProgramLogin((object[])p_data_in, out data_out, out p_txtError);
                 p_data_out = data_out;
                 return exito;
 
@@ -378,10 +377,9 @@ namespace AppServerClient
         {
             try
             {
-                object[] pArrPrograma2 = (object[])pArrPrograma;
-                object[] pDataOUT2;
-                com.BuscarPathProgramaArreglo(pArrPrograma2, pStParams, pStTipUsua, pStCodUsua, out pDataOUT2);
-                pDataOUT = pDataOUT2;
+                object[] data_out;
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out data_out);
+                pDataOUT = data_out;
             }
             catch (FaultException exc)
             {
@@ -406,8 +404,7 @@ namespace AppServerClient
 
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                return com.GenerarRMT(pDataIN2);
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException exc)
             {
@@ -431,8 +428,7 @@ namespace AppServerClient
         {
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                com.AsignaEmpresa(pDataIN2);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException exc)
             {
@@ -456,10 +452,9 @@ namespace AppServerClient
         {
             try
             {
-                object[] pDataIN2 = (object[])pDataIN;
-                object[] pDataOUT2;
-                int exito = com.EjecutarSQL(pDataIN2, out pDataOUT2, out pStError);
-                pDataOUT = pDataOUT2;
+                object[] data_out;
+                int exito = com.EjecutarSQL((object[])pDataIN, out data_out, out pStError);
+                pDataOUT = data_out;
                 return exito;
 
             }
@@ -470,10 +465,9 @@ namespace AppServerClient
             catch (CommunicationException exc)
             {
                 InicializaServer();
-                object[] pDataIN2 = (object[])pDataIN;
-                object[] pDataOUT2;
-                int exito = com.EjecutarSQL(pDataIN2, out pDataOUT2, out pStError);
-                pDataOUT = pDataOUT2;
+                object[] data_out;
+                int exito = com.EjecutarSQL((object[])pDataIN, out data_out, out pStError);
+                pDataOUT = data_out;
                 return exito;
             }
             catch (TimeoutException Timeout)
