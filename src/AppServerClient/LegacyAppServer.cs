@@ -39,7 +39,7 @@ namespace AppServerClient
             {
                 throw new COMException(exc.Message);
             }
-            catch (CommunicationException exc1)
+            catch (CommunicationException exc)
             {
                 InicializaServer();
                 Object oDataSetOut = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
